@@ -121,6 +121,9 @@ public class Manager : MonoBehaviour
         // Sprites must be loaded before updateCards reads myRes.deck.
         myRes.load();
         poker.init();
+        // Right after poker.init has set doubleByColor, and before any text is written through
+        // language.
+        language.init(poker.doubleByColor);
         createColorList();
         updateValues();
         // A resumed CHANGE or PRIZE state shows the stored hand face up; every other state starts
@@ -149,9 +152,6 @@ public class Manager : MonoBehaviour
         onClickMenu();
         doubleChoose.gameObject.SetActive(false);
         audioCtrl.play(audioCtrl.bet, 0.5f);
-
-        // Runs last, after poker.init has set doubleByColor.
-        language.init(poker.doubleByColor);
     }
 
     private void CreateInterstitial()
@@ -829,7 +829,7 @@ public class Manager : MonoBehaviour
             {
                 if (language.getLanguage() == 1)
                 {
-                    doubleChoose2.text = (choose == 101) ? "ESCOLHA: VERMELHA" : "ESCOLHEA: PRETA";
+                    doubleChoose2.text = (choose == 101) ? "ESCOLHA: VERMELHA" : "ESCOLHA: PRETA";
                 }
                 else
                 {

@@ -48,13 +48,19 @@ public class JobTests
         return press("play", "play", "1", "2", "3", "4", "5", "change");
     }
 
-    [Fact]
-    public void start_showsTheMenuWithItsAds()
+    [Theory]
+    [InlineData("en-US", "[PLAY] [MORE CREDITS] [HOW TO PLAY]", "CREDIT 100.00", "PRESS      PLAY", "[BET] [ ] [ ] [PLAY]")]
+    [InlineData("pt-BR", "[JOGAR] [MAIS CRÉDITOS] [COMO JOGAR]", "CREDITO 100,00", "PRESSIONE JOGAR", "[APOSTAR] [ ] [ ] [JOGAR]")]
+    public void start_showsTheMenuWithItsAds(string culture, string menu, string credit, string prompt, string buttons)
     {
-        string screen = start().screen();
-        Assert.Contains("VIDEO POKER\n[PLAY] [MORE CREDITS] [HOW TO PLAY]", screen);
+        string screen = start(culture).screen();
+        Assert.Contains("VIDEO POKER\n" + menu, screen);
         Assert.Contains("interstitial ad shown", output.ToString());
         Assert.EndsWith("banner ad up\n", output.ToString());
+        screen = press("play");
+        Assert.Contains(credit, screen);
+        Assert.Contains(prompt, screen);
+        Assert.Contains(buttons, screen);
     }
 
     [Fact]
