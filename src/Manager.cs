@@ -932,6 +932,7 @@ public class Manager : MonoBehaviour
         poker.data.bet++;
         if (poker.data.bet > 10)
             poker.data.bet = 1;
+        poker.save();
         createColorList();
         updateValues();
 

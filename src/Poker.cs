@@ -91,7 +91,7 @@ public class Poker {
         return Path.Combine(Application.persistentDataPath, "poker.json");
     }
 
-    void save() {
+    public void save() {
         // The simulator plays a game of its own and leaves the player's as it was.
         if (simulator)
             return;

@@ -253,8 +253,10 @@ public class JobTests
         start();
         string folder = Application.persistentDataPath;
         press("play", "bet", "bet");
+        start(folder: folder);
         poker.random = new Fixed(0);
-        string[] dealt = press("play").Split('\n');
+        string[] dealt = press("play", "play").Split('\n');
+        Assert.Contains("BET 0.30", dealt[0]);
         start(folder: folder);
         string screen = press("play");
         Assert.Contains(dealt[0], screen);    // credit, bet and jackpot
