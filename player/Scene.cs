@@ -278,7 +278,7 @@ public class Scene
                 if (i.gameObject.activeSelf)
                     s.Append(" " + card(i));
             s.AppendLine();
-            if (choice.gameObject.activeSelf)
+            if (choice.gameObject.activeSelf && (choice.text.Length > 0))
                 s.AppendLine(choice.text);
             s.AppendLine(m.doublePrize.text + (seenWin ? "   *** YOU WIN ***" : ""));
         }
