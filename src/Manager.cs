@@ -222,7 +222,7 @@ public class Manager : MonoBehaviour
         return (r);
     }
 
-    void updateValues()
+    public void updateValues()
     {
         credit.text = ToCredit(poker.data.credit);
         bet.text = ToCredit(poker.getBetPrice());

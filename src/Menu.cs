@@ -117,6 +117,8 @@ public class Menu : MonoBehaviour {
     public void onClickPlay()
     {
         audiCtrl.click();
+        // The credit may have grown on the menu (daily credit, video).
+        manager.updateValues();
         scrGame.SetActive(true);
         scrMenu.SetActive(false);
     }

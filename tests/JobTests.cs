@@ -105,6 +105,7 @@ public class JobTests
     {
         start();
         Assert.Contains("Your current credit are: 150.00", press("credits", "video"));
+        Assert.Contains("CREDIT 150.00", press("back", "play"));
     }
 
     [Fact]
