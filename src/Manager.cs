@@ -945,6 +945,9 @@ public class Manager : MonoBehaviour
             if (interstitial.IsLoaded())
             {
                 interstitial.Show();
+                // An interstitial object is used once, so a shown one is destroyed and replaced.
+                interstitial.Destroy();
+                CreateInterstitial();
             }
             // A new ad is requested after each show attempt, whether or not one was shown.
             RequestInterstitial();

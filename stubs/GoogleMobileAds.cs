@@ -1,5 +1,6 @@
 // Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api): ads load at once, and showing one
-// prints a line instead of drawing it.
+// prints a line instead of drawing it. As in the SDK, an interstitial object is used once: after
+// Show it loads no other ad.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -25,12 +26,13 @@ namespace GoogleMobileAds.Api
     public class InterstitialAd
     {
         bool loaded;
+        bool used;
 
         public InterstitialAd(string adUnitId) { }
 
         public void LoadAd(AdRequest request)
         {
-            loaded = true;
+            loaded = !used;
         }
 
         public bool IsLoaded()
@@ -42,6 +44,13 @@ namespace GoogleMobileAds.Api
         {
             Console.WriteLine("interstitial ad shown");
             loaded = false;
+            used = true;
+        }
+
+        public void Destroy()
+        {
+            loaded = false;
+            used = true;
         }
     }
 
