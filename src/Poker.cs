@@ -254,6 +254,9 @@ public class Poker {
             return 0;
         if (data.doubleStarted && (data.deckPos >= (doubleByColor ? 52 : DOUBLE_CARDS)))
             return 0;
+        // The multiplier is a short, so it is not doubled past 16384.
+        if (data.multiplier > short.MaxValue / 2)
+            return 0;
         return 1;
     }
 

@@ -124,21 +124,22 @@ public class PokerTests
     }
 
     [Theory]
-    [InlineData(false, Poker.DOUBLE_CARDS)]
-    [InlineData(true, 52)]
-    public void aWinAtTheLastCardIsPaidAtOnce(bool byColor, int cards)
+    [InlineData(false, Poker.DOUBLE_CARDS, 1)]
+    [InlineData(true, 52, 1)]
+    [InlineData(true, 14, 8192)]   // the highest multiplier
+    public void aWinAtTheLastCardIsPaidAtOnce(bool byColor, int cards, short multiplier)
     {
         Poker p = newPoker();
         p.doubleByColor = byColor;
         p.data.state = PokerState.PRIZE;
         p.data.prizeId = 7;
-        p.data.multiplier = 1;
+        p.data.multiplier = multiplier;
         p.goDouble();
         p.data.deckPos = cards - 1;
         p.data.deck[cards - 1] = 26;   // 2H: lower, and red
         Assert.Equal(0, p.doubleUp((byte)(byColor ? 101 : 100)));
         Assert.Equal(PokerState.BET, p.getState());
-        Assert.Equal(10000u + 2 * 20, p.data.credit);
+        Assert.Equal(10000u + 2u * (uint)multiplier * 20, p.data.credit);
         Assert.Equal(0, p.canDouble());
     }
 
