@@ -156,8 +156,7 @@ public class Manager : MonoBehaviour
 
     private void CreateInterstitial()
     {
-        string adUnitId = "unexpected_platform";
-        adUnitId = "ca-app-pub-0000000000000000/0000000000";
+        string adUnitId = "ca-app-pub-0000000000000000/0000000000";
 
         interstitial = new InterstitialAd(adUnitId);
         

@@ -41,8 +41,7 @@ public class Menu : MonoBehaviour {
 
     void createBanner()
     {
-        string adUnitId = "unexpected_platform";
-        adUnitId = "ca-app-pub-0000000000000000/0000000000";
+        string adUnitId = "ca-app-pub-0000000000000000/0000000000";
         bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Bottom);
         AdRequest request = new AdRequest.Builder().Build();
         bannerView.LoadAd(request);
