@@ -765,7 +765,7 @@ public class Manager : MonoBehaviour
             // not deal.
             playCount++;
             if (playCount == 20)
-                checkInterstital();
+                checkInterstitial();
             if (playCount >= 40)
             {
                 showInterstitial();
@@ -953,7 +953,7 @@ public class Manager : MonoBehaviour
         }
     }
 
-    void checkInterstital()
+    void checkInterstitial()
     {
         if (interstitial == null)
             return;
