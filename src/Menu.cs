@@ -22,18 +22,14 @@ public class Menu : MonoBehaviour {
     int logoColor = 0;
     double dailyTimer = 0;
     Color[] colorList = new Color[5];
-    public Menu()
-    {
-
-    }
     // Use this for initialization
     void Start () {
         // The logo cycles through these five colors, one every 0.6 s.
-        colorList[0] = new Color(1f, 0f, 1f, 1f); ;
-        colorList[1] = new Color(1f, 0f, 0f, 1f); ;
-        colorList[2] = new Color(0f, 1f, 1f, 1f); ;
-        colorList[3] = new Color(1f, 1f, 0f, 1f); ;
-        colorList[4] = new Color(0f, 1f, 0f, 1f); ;
+        colorList[0] = new Color(1f, 0f, 1f, 1f);
+        colorList[1] = new Color(1f, 0f, 0f, 1f);
+        colorList[2] = new Color(0f, 1f, 1f, 1f);
+        colorList[3] = new Color(1f, 1f, 0f, 1f);
+        colorList[4] = new Color(0f, 1f, 0f, 1f);
         
         onClickBack();
         createBanner();

@@ -6,11 +6,6 @@ using UnityEngine;
 public class MyRes {
     public Sprite[] deck;
 
-    public MyRes()
-    {
-
-    }
-
     /// <summary>
     /// The sprites are put in the order of the sheets big01 to big04 and then bigb, so the sheet
     /// contents decide which index is which card. More than 53 sprites in total overflows the
