@@ -702,7 +702,7 @@ public class Manager : MonoBehaviour
     IEnumerator doSimulatorLoop()
     {
         int lastHand = 50000;
-        int scape = 0;
+        int escape = 0;
         long lastYield = 0;
         yield return new WaitForSeconds(0.001f);
 
@@ -745,8 +745,8 @@ public class Manager : MonoBehaviour
             }
             // Stops after 10 times lastHand iterations, in case the state stops advancing the hand
             // count.
-            scape++;
-            if (scape > (lastHand * 10))
+            escape++;
+            if (escape > (lastHand * 10))
                 break;
         } while (poker.hands < lastHand);
         simText.text = poker.textResult();

@@ -64,7 +64,7 @@ public class Menu : MonoBehaviour {
     /// <summary>
     /// Formats a count of seconds, e.g. 3725 gives "1h2m5".
     /// </summary>
-    string epochToStr(uint time)
+    string secondsToStr(uint time)
     {
         uint h, m, s;
         h = time / 3600;
@@ -100,7 +100,7 @@ public class Menu : MonoBehaviour {
             // Zero wait with no daily credit available shows the high-credit message instead.
             if (t != 0)
             {
-                dailyText.text = manager.language.getWait() + "\n" + epochToStr(t);
+                dailyText.text = manager.language.getWait() + "\n" + secondsToStr(t);
             }
             else
             {
