@@ -277,7 +277,6 @@ public class Manager : MonoBehaviour
     void updateDoubleCards(bool addBack, bool lastBack)
     {
         int i;
-        int j = 0;
         int p = poker.data.deckPos;
         int d2 = 0;
         if (poker.doubleByColor)
@@ -300,7 +299,7 @@ public class Manager : MonoBehaviour
         }
         else
         {
-            for (i = j; i < p; i++)
+            for (i = 0; i < p; i++)
             {
                 doubleCards[d2].sprite = myRes.deck[poker.data.deck[i]];
                 doubleCards[d2].gameObject.SetActive(true);
